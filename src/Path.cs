@@ -1,0 +1,44 @@
+using UnityEngine;
+
+public class Path
+{
+    private Node[] myNodes;
+    public Node CurrentNode;
+
+    public Node[] MyNodes
+    {
+        get { return myNodes; }
+    }
+
+    /// <summary>
+    /// Replaces any earlier path with a random sequence of objects from one room. Adjacent entries
+    /// are never the same object, and each node number equals its index.
+    /// </summary>
+    public void ConstructPath(int length, Room room)
+    {
+        myNodes = null;
+        myNodes = new Node[length];
+        
+        int houseObjectCount = room.HouseObjects.Length;
+        if (length > 1)
+        {
+	        for (int i = 0; i < length; i++)
+	        {
+		        int randomHouseObject = Random.Range(0, houseObjectCount);
+		        HouseObject theHOuseObject = room.HouseObjects[randomHouseObject];
+
+		        if (i > 0)
+		        {
+		            HouseObject previousObject = myNodes[i-1].MyHouseObject; 
+		            while (i > 0 && theHOuseObject == previousObject)
+		            {
+		                randomHouseObject = Random.Range(0, houseObjectCount);
+		                theHOuseObject = room.HouseObjects[randomHouseObject];
+		            }
+		        }
+
+		        myNodes[i] = new Node(theHOuseObject, i);
+	        }
+		}
+    }
+}
