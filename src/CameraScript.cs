@@ -24,6 +24,11 @@ public class CameraScript : MonoBehaviour
 
 	public void Reset()
 	{
+		// The editor sends Reset when the component is added, before Awake has run.
+		if (myCamera == null)
+		{
+			return;
+		}
 		transform.position = startPosition;
 		myCamera.orthographicSize = startSize;
 	}

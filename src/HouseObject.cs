@@ -81,7 +81,10 @@ public class HouseObject : MonoBehaviour
 		else if (leaveTimer > 0)
 		{
 			leaveTimer -= Time.deltaTime;
-			GhostLeaves();
+			if (leaveTimer <= 0)
+			{
+				GhostLeaves();
+			}
 		}
 
 
@@ -143,6 +146,11 @@ public class HouseObject : MonoBehaviour
 
 	public virtual void Reset()
 	{
+		// The editor sends Reset when the component is added, before Start has run.
+		if (mySpriteRenderer == null)
+		{
+			return;
+		}
 		mySpriteRenderer.color = Color.white;
 		mySpriteRenderer.sprite = startSprite;
 	}

@@ -12,7 +12,7 @@ public class Path
 
     /// <summary>
     /// Replaces any earlier path with a random sequence of objects from one room. Adjacent entries
-    /// are never the same object, and each node number equals its index.
+    /// are never the same object unless the room has only one, and each node number equals its index.
     /// </summary>
     public void ConstructPath(int length, Room room)
     {
@@ -20,7 +20,7 @@ public class Path
         myNodes = new Node[length];
         
         int houseObjectCount = room.HouseObjects.Length;
-        if (length > 1)
+        if (length > 0)
         {
 	        for (int i = 0; i < length; i++)
 	        {
@@ -30,7 +30,7 @@ public class Path
 		        if (i > 0)
 		        {
 		            HouseObject previousObject = myNodes[i-1].MyHouseObject; 
-		            while (i > 0 && theHOuseObject == previousObject)
+		            while (i > 0 && houseObjectCount > 1 && theHOuseObject == previousObject)
 		            {
 		                randomHouseObject = Random.Range(0, houseObjectCount);
 		                theHOuseObject = room.HouseObjects[randomHouseObject];

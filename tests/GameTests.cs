@@ -1,5 +1,7 @@
 using System;
 using System.Linq;
+using System.Reflection;
+using System.Threading.Tasks;
 using UnityEngine;
 using Xunit;
 
@@ -122,6 +124,10 @@ public class GameTests
 		}
 		Assert.True(blinked);
 		Assert.NotEqual(0f, haunted.transform.eulerAngles.z);
+
+		// The change is complete after one second and shows until the leave delay ends.
+		scene.Command("wait 0.3");
+		Assert.NotEqual(startSprite, sprite.sprite);
 
 		scene.Command("wait " + Constants.GHOST_STAY_TIME);
 		Vector3 next = scene.Ghost.CurrentPosition;
@@ -254,6 +260,13 @@ public class GameTests
 			Assert.Equal(i, path.MyNodes[i].NodeNumber);
 			Assert.True(i == 0 || path.MyNodes[i].MyHouseObject != path.MyNodes[i - 1].MyHouseObject);
 		}
+
+		path.ConstructPath(1, scene.Rooms[0]);
+		Assert.NotNull(path.MyNodes[0]);
+
+		Room single = new GameObject("Room").AddComponent<Room>();
+		typeof(Room).GetField("houseObjects", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(single, new[] { scene.Rooms[0].HouseObjects[0] });
+		Assert.True(Task.Run(() => new Path().ConstructPath(2, single)).Wait(1000));
 	}
 
 	[Fact]
