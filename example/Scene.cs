@@ -72,7 +72,7 @@ public class Scene
 		return o;
 	}
 
-	private static void Set(object script, params object[] namesAndValues)
+	public static void Set(object script, params object[] namesAndValues)
 	{
 		for (int i = 0; i < namesAndValues.Length; i += 2)
 		{

@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using System.Reflection;
 using System.Threading.Tasks;
 using UnityEngine;
 using Xunit;
@@ -265,7 +264,7 @@ public class GameTests
 		Assert.NotNull(path.MyNodes[0]);
 
 		Room single = new GameObject("Room").AddComponent<Room>();
-		typeof(Room).GetField("houseObjects", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(single, new[] { scene.Rooms[0].HouseObjects[0] });
+		Scene.Set(single, "houseObjects", new[] { scene.Rooms[0].HouseObjects[0] });
 		Assert.True(Task.Run(() => new Path().ConstructPath(2, single)).Wait(1000));
 	}
 
