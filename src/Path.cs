@@ -16,7 +16,6 @@ public class Path
     /// </summary>
     public void ConstructPath(int length, Room room)
     {
-        myNodes = null;
         myNodes = new Node[length];
         
         int houseObjectCount = room.HouseObjects.Length;
@@ -25,19 +24,19 @@ public class Path
 	        for (int i = 0; i < length; i++)
 	        {
 		        int randomHouseObject = Random.Range(0, houseObjectCount);
-		        HouseObject theHOuseObject = room.HouseObjects[randomHouseObject];
+		        HouseObject theHouseObject = room.HouseObjects[randomHouseObject];
 
 		        if (i > 0)
 		        {
 		            HouseObject previousObject = myNodes[i-1].MyHouseObject; 
-		            while (i > 0 && houseObjectCount > 1 && theHOuseObject == previousObject)
+		            while (i > 0 && houseObjectCount > 1 && theHouseObject == previousObject)
 		            {
 		                randomHouseObject = Random.Range(0, houseObjectCount);
-		                theHOuseObject = room.HouseObjects[randomHouseObject];
+		                theHouseObject = room.HouseObjects[randomHouseObject];
 		            }
 		        }
 
-		        myNodes[i] = new Node(theHOuseObject, i);
+		        myNodes[i] = new Node(theHouseObject, i);
 	        }
 		}
     }
