@@ -412,7 +412,7 @@ public class GameManager : Singleton<GameManager>
 
 		// Levels past the end of TIME_PER_LEVEL reuse its last entry. For example, with 5 entries,
 		// level 7 uses index 4.
-		var index = Singleton<GameManager>.Instance.Level < Constants.TIME_PER_LEVEL.Length ? Singleton<GameManager>.Instance.Level : Constants.TIME_PER_LEVEL.Length - 1;
+		var index = level < Constants.TIME_PER_LEVEL.Length ? level : Constants.TIME_PER_LEVEL.Length - 1;
 		gameTimer = Constants.TIME_PER_LEVEL[index];
 
 	    // Every level starts with the banner state, not directly in GAME_RUNNING.
