@@ -227,8 +227,8 @@ public class GameManager : Singleton<GameManager>
 
 			    // The banner starts at zero scale, and the GAME_END_LEVEL branch of FixedUpdate
 			    // grows it.
-			    levelBackground.localScale = new Vector3(0,0,0);
-			    levelText.transform.localScale = new Vector3(0,0,0);
+			    levelBackground.localScale = Vector3.zero;
+			    levelText.transform.localScale = Vector3.zero;
 			    endLevelTimer = baseEndLevelTimer;
 
 			    levelText.text = "Level: " + level;
