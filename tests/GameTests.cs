@@ -8,7 +8,7 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>
-/// Each job of the game through the example's scene, then the rules the jobs rest on.
+/// Each part of the game played through the example's scene, then the rules they rest on.
 /// </summary>
 public class GameTests
 {
