@@ -36,7 +36,7 @@ public class GameTests
 		Vector3 from = (pad == 1 ? scene.Player1 : scene.Player2).transform.position;
 		float dx = x - from.x;
 		float dy = y - from.y;
-		float distance = (float)Math.Sqrt(dx * dx + dy * dy);
+		float distance = Vector3.Distance(from, new Vector3(x, y, from.z));
 		scene.Command(FormattableString.Invariant($"move {pad} {dx / distance} {dy / distance}"));
 		scene.Command(FormattableString.Invariant($"wait {distance / Constants.PLAYER_SPEED}"));
 		scene.Command($"move {pad} 0 0");
